@@ -1,0 +1,8 @@
+namespace LanreVio
+{
+    public enum Controls
+    {
+        Flick, InverseFlick, Tap
+    }
+
+}

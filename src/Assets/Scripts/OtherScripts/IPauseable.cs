@@ -1,0 +1,8 @@
+namespace LanreVio 
+{
+    public interface IPauseable
+    {
+        void Pause();
+        void Unpause();
+    }
+}

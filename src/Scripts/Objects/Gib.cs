@@ -14,7 +14,7 @@ namespace LanreVio
             gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(Random.insideUnitCircle * Random.Range(750f, 800f), (Vector2)transform.position + Random.insideUnitCircle);
         }
 
-        private void FixedUpdtate()
+        private void FixedUpdate()
         {
             if (lifeTime > 1.0f)
                 transform.Translate(Vector2.down * Time.deltaTime);

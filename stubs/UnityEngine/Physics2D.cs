@@ -211,7 +211,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the bodies, then sends trigger and collision messages for every overlapping pair of colliders.
+        /// Moves the bodies, then sends trigger and collision messages for every overlapping pair of colliders:
+        /// Enter on the first frame they touch, Stay on every frame they touch.
         /// </summary>
         internal static void Step(float deltaTime)
         {
@@ -228,18 +229,11 @@ namespace UnityEngine
                         continue;
 
                     touching.Add((a, b));
-                    bool entered = !contacts.Contains((a, b));
-                    if (a.isTrigger || b.isTrigger)
+                    string kind = a.isTrigger || b.isTrigger ? "OnTrigger" : "OnCollision";
+                    foreach (string phase in contacts.Contains((a, b)) ? new[] { "Stay2D" } : new[] { "Enter2D", "Stay2D" })
                     {
-                        string message = entered ? "OnTriggerEnter2D" : "OnTriggerStay2D";
-                        Engine.Send(a.gameObject, message, b);
-                        Engine.Send(b.gameObject, message, a);
-                    }
-                    else
-                    {
-                        string message = entered ? "OnCollisionEnter2D" : "OnCollisionStay2D";
-                        Engine.Send(a.gameObject, message, new Collision2D { collider = b, otherCollider = a });
-                        Engine.Send(b.gameObject, message, new Collision2D { collider = a, otherCollider = b });
+                        Engine.Send(a.gameObject, kind + phase, kind == "OnTrigger" ? b : new Collision2D { collider = b, otherCollider = a });
+                        Engine.Send(b.gameObject, kind + phase, kind == "OnTrigger" ? a : new Collision2D { collider = a, otherCollider = b });
                     }
                 }
             contacts = touching;

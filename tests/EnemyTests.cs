@@ -1,0 +1,117 @@
+using UnityEngine;
+using LanreVio.Example;
+using Xunit;
+
+namespace LanreVio.Tests
+{
+    /// <summary>
+    /// Enemies, hazards and gibs in levels 1 and 2.
+    /// </summary>
+    public class EnemyTests : GameTest
+    {
+        /// <summary>Job 3: the patrol walks, sees the player in its trigger, gives the grace time, then chases and kills.</summary>
+        [Fact]
+        public void PatrolSpotsThePlayerThenKills()
+        {
+            Run("scene 2", "wait 0.2");
+            Enemy patrol = Find<Enemy>("Patrol");
+            Enemy guard = Find<Enemy>("Guard");
+            Assert.Same(guard.Idle, guard.StateMachine.CurrentState);
+            Assert.Same(patrol.Patrol, patrol.StateMachine.CurrentState);
+            Assert.True(patrol.transform.position.x > -2f);
+
+            Flick(0, -260);
+            Flick(0, -260);
+            Assert.Same(patrol.Alert, patrol.StateMachine.CurrentState);
+            Run("wait 0.5");
+            Assert.InRange(Find<UnityEngine.UI.Image>("Alert Meter").fillAmount, 0.3f, 0.9f);
+
+            Run("wait 1.2");
+            Assert.Same(Player.Death, Player.StateMachine.CurrentState);
+            Assert.Same(patrol.Kill, patrol.StateMachine.CurrentState);
+            Assert.False(Player.HasInput);
+            Assert.NotNull(Active("Fail View"));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void IdleGuardNeedsLineOfSight(bool coverBetween)
+        {
+            Run("scene 1");
+            if (coverBetween)
+            {
+                // A wall around the guard: its sight starts inside it.
+                GameObject cover = new GameObject("Cover");
+                cover.layer = LayerMask.NameToLayer("Wall");
+                cover.transform.position = new Vector3(0f, 2f, 0f);
+                cover.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+            }
+
+            Flick(184, -184);
+            Run("wait 0.1");
+            Enemy guard = Find<Enemy>("Guard");
+            Assert.Equal(coverBetween ? guard.Idle : guard.Alert, guard.StateMachine.CurrentState);
+        }
+
+        /// <summary>Job 4: a laser wall kills on contact and fails the level.</summary>
+        [Fact]
+        public void LaserWallKillsThePlayer()
+        {
+            Run("scene 2");
+            Flick(260, 0);
+            Assert.Same(Player.Death, Player.StateMachine.CurrentState);
+            Assert.Equal("aLaserDeath", Player.Animator.GetCurrentAnimatorClipInfo(0)[0].clip.name);
+            Assert.Equal("Level Failed", Find<UnityEngine.UI.Text>("Failed").text);
+        }
+
+        /// <summary>Job 4: the dash crosses the pit's edge alive, and the player falls once standing on it.</summary>
+        [Fact]
+        public void PitKillsAStandingPlayer()
+        {
+            Run("scene 2", "press 540 960", "move 540 1220", "release", "wait 0.15");
+            Assert.Same(Player.Dash, Player.StateMachine.CurrentState);
+
+            Run("wait 0.3");
+            AssertAt(0f, -2f, Player);
+            Assert.Same(Player.Death, Player.StateMachine.CurrentState);
+            Assert.Equal("aFall", Player.Animator.GetCurrentAnimatorClipInfo(0)[0].clip.name);
+            Assert.NotNull(Active("Fail View"));
+        }
+
+        [Fact]
+        public void ChasingEnemyOverThePitFallsWhenThePlayerDies()
+        {
+            Run("scene 2");
+            Enemy patrol = Find<Enemy>("Patrol");
+            Player.StateMachine.ChangeState(Player.Death);
+            patrol.transform.position = new Vector3(0f, -2f, 0f);
+            patrol.StateMachine.ChangeState(patrol.Kill.EnterState(true));
+
+            Run("wait 0.02");
+            Assert.Equal("aFall", patrol.transform.Find("sEnemy").GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
+        }
+
+        /// <summary>Job 11: gibs fly out and drift down, slow down, sleep, then go.</summary>
+        [Fact]
+        public void GibsFlySlowSleepAndGo()
+        {
+            Run("scene 1", "press 540 960", "move 540 700", "release", "wait 0.5");
+            Gib gib = Object.FindObjectsOfType<Gib>()[0];
+            Rigidbody2D body = gib.GetComponent<Rigidbody2D>();
+            Vector2 velocity = body.velocity, position = gib.transform.position;
+            Assert.NotEqual(Vector2.zero, velocity);
+
+            // Moved by the body and drifted down by FixedUpdate.
+            Game.Frames(1);
+            Assert.Equal(position.y + (velocity.y - 1f) * Time.deltaTime, gib.transform.position.y, 3);
+
+            Run("wait 1");
+            Assert.Equal(10f, body.drag);
+            Run("wait 1");
+            Assert.Equal(Vector2.zero, body.velocity);
+            Run("wait 2");
+            Assert.Empty(Object.FindObjectsOfType<Gib>());
+        }
+    }
+}

@@ -151,13 +151,14 @@ namespace LanreVio.Example
             Player player = Player.PlayerRef;
             if (player && player.StateMachine != null)
             {
-                status.Append("player " + (Vector2)player.transform.position + " " + player.StateMachine.CurrentState.GetType().Name);
+                status.Append("player " + (Vector2)player.transform.position + " " + player.StateMachine.CurrentState.GetType().Name + Clip(player.Animator));
                 if (player.AimLine.enabled)
                     status.Append(" aim " + Format(player.AimLine.size.x) + " to " + (Vector2)player.AimLineEnd.transform.position);
                 status.Append("\n");
             }
             foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
-                status.Append("enemy " + enemy.name + " " + (Vector2)enemy.transform.position + " " + enemy.StateMachine.CurrentState.GetType().Name + "\n");
+                status.Append("enemy " + enemy.name + " " + (Vector2)enemy.transform.position + " " + enemy.StateMachine.CurrentState.GetType().Name
+                    + Clip(enemy.transform.Find("sEnemy").GetComponent<Animator>()) + "\n");
             foreach (Breakable breakable in UnityEngine.Object.FindObjectsOfType<Breakable>())
                 status.Append("breakable " + breakable.name + (breakable.GetComponent<Collider2D>().enabled ? " whole" : " broken") + "\n");
             if (UnityEngine.Object.FindObjectsOfType<Gib>().Length > 0)
@@ -186,6 +187,13 @@ namespace LanreVio.Example
                     status.Append("  " + ui.name + ": " + shown + "\n");
             }
             return status.ToString();
+        }
+
+        /// <summary>The animation an animator plays, if any.</summary>
+        private static string Clip(Animator animator)
+        {
+            AnimatorClipInfo[] clips = animator.GetCurrentAnimatorClipInfo(0);
+            return clips.Length > 0 ? " " + clips[0].clip.name : "";
         }
 
         private static string Format(float value)

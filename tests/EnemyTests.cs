@@ -65,31 +65,28 @@ namespace LanreVio.Tests
             Assert.Equal("Level Failed", Find<UnityEngine.UI.Text>("Failed").text);
         }
 
-        /// <summary>Job 4: the dash crosses the pit's edge alive, and the player falls once standing on it.</summary>
+        /// <summary>Job 4: the dash crosses the pit alive, the player falls once standing on it, and so does the guard chasing onto it.</summary>
         [Fact]
-        public void PitKillsAStandingPlayer()
+        public void PitKillsAStandingPlayerAndAChasingEnemy()
         {
-            Run("scene 2", "press 540 960", "move 540 1220", "release", "wait 0.15");
+            Run("scene 2");
+            Flick(184, -184);
+            Enemy guard = Find<Enemy>("Guard");
+            Assert.Same(guard.Alert, guard.StateMachine.CurrentState);
+
+            Flick(-99, 240);
+            Run("press 540 960", "move 441 1200", "release", "wait 0.12");
             Assert.Same(Player.Dash, Player.StateMachine.CurrentState);
+            Assert.True(Player.transform.position.y < -1.25f);
 
             Run("wait 0.3");
-            AssertAt(0f, -2f, Player);
             Assert.Same(Player.Death, Player.StateMachine.CurrentState);
             Assert.Equal("aFall", Player.Animator.GetCurrentAnimatorClipInfo(0)[0].clip.name);
             Assert.NotNull(Active("Fail View"));
-        }
 
-        [Fact]
-        public void ChasingEnemyOverThePitFallsWhenThePlayerDies()
-        {
-            Run("scene 2");
-            Enemy patrol = Find<Enemy>("Patrol");
-            Player.StateMachine.ChangeState(Player.Death);
-            patrol.transform.position = new Vector3(0f, -2f, 0f);
-            patrol.StateMachine.ChangeState(patrol.Kill.EnterState(true));
-
-            Run("wait 0.02");
-            Assert.Equal("aFall", patrol.transform.Find("sEnemy").GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
+            Run("wait 1");
+            Assert.Same(guard.Kill, guard.StateMachine.CurrentState);
+            Assert.Equal("aFall", guard.transform.Find("sEnemy").GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
         }
 
         /// <summary>Job 11: gibs fly out and drift down, slow down, sleep, then go.</summary>

@@ -89,25 +89,27 @@ namespace LanreVio.Tests
             Assert.Equal("aFall", guard.transform.Find("sEnemy").GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name);
         }
 
-        /// <summary>Job 11: gibs fly out and drift down, slow down, sleep, then go.</summary>
+        /// <summary>Job 11: gibs fly out and drift down, hold while paused, then slow down, sleep and go.</summary>
         [Fact]
-        public void GibsFlySlowSleepAndGo()
+        public void GibsFlyHoldWhilePausedThenSlowSleepAndGo()
         {
-            Run("scene 1", "press 540 960", "move 540 700", "release", "wait 0.5");
-            Gib gib = Object.FindObjectsOfType<Gib>()[0];
-            Rigidbody2D body = gib.GetComponent<Rigidbody2D>();
-            Vector2 velocity = body.velocity, position = gib.transform.position;
+            Run("scene 2", "press 540 960", "move 540 700", "release", "wait 0.5");
+            Gib[] gibs = Object.FindObjectsOfType<Gib>();
+            Rigidbody2D body = gibs[0].GetComponent<Rigidbody2D>();
+            Vector2 velocity = body.velocity, position = body.transform.position;
             Assert.NotEqual(Vector2.zero, velocity);
 
             // Moved by the body and drifted down by FixedUpdate.
             Game.Frames(1);
-            Assert.Equal(position.y + (velocity.y - 1f) * Time.deltaTime, gib.transform.position.y, 3);
+            Assert.Equal(position.y + (velocity.y - 1f) * Time.deltaTime, body.transform.position.y, 3);
 
-            Run("wait 1");
-            Assert.Equal(10f, body.drag);
-            Run("wait 1");
+            Run("click Pause Button", "wait 5");
+            Assert.Equal(gibs.Length, Object.FindObjectsOfType<Gib>().Length);
             Assert.Equal(Vector2.zero, body.velocity);
-            Run("wait 2");
+
+            Run("click Resume", "wait 1");
+            Assert.Equal(10f, body.drag);
+            Run("wait 3");
             Assert.Empty(Object.FindObjectsOfType<Gib>());
         }
     }

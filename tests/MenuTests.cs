@@ -90,17 +90,20 @@ namespace LanreVio.Tests
             Assert.Equal(1f, Find<Slider>("Freeze Frame").value);
             Assert.Equal((int)Controls.Flick, Find<Dropdown>("Controls").value);
 
-            Run("set Sound false", "set Music false", "set Screen Shake 0");
+            Run("set Sound false", "set Music false", "set Screen Shake 0", "set Freeze Frame 0");
             Assert.False(Camera.main.GetComponent<AudioListener>().enabled);
             Assert.False(MusicManager.Ref.GetComponent<AudioSource>().isPlaying);
 
-            // No shake: the camera stays on the line of an upward dash and kill.
+            // No shake and no freeze: the camera stays on the line of an upward dash and kill, and time hardly stops.
             Run("scene 1", "press 540 960", "move 540 700", "release");
+            int frozen = 0;
             for (int frame = 0; frame < 30; frame++)
             {
                 Game.Frames(1);
                 Assert.Equal(0f, Camera.main.transform.position.x);
+                frozen += Time.timeScale == 0f ? 1 : 0;
             }
+            Assert.InRange(frozen, 0, 1);
             Assert.False(Camera.main.GetComponent<AudioListener>().enabled);
 
             Run("scene 1", "click Pause Button", "click Options", "set Controls 2");

@@ -95,9 +95,6 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        /// <summary>The last clip played as a one shot.</summary>
-        public AudioClip lastOneShot { get; private set; }
-
         public void Play()
         {
             isPlaying = clip != null;
@@ -108,9 +105,9 @@ namespace UnityEngine
             isPlaying = false;
         }
 
+        /// <summary>Nothing is heard: a one shot leaves no state behind.</summary>
         public void PlayOneShot(AudioClip oneShot)
         {
-            lastOneShot = oneShot;
         }
     }
 

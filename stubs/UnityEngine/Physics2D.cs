@@ -77,8 +77,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
 
-        public Collider2D otherCollider { get; internal set; }
-
         public GameObject gameObject => collider.gameObject;
     }
 
@@ -232,8 +230,8 @@ namespace UnityEngine
                     string kind = a.isTrigger || b.isTrigger ? "OnTrigger" : "OnCollision";
                     foreach (string phase in contacts.Contains((a, b)) ? new[] { "Stay2D" } : new[] { "Enter2D", "Stay2D" })
                     {
-                        Engine.Send(a.gameObject, kind + phase, kind == "OnTrigger" ? b : new Collision2D { collider = b, otherCollider = a });
-                        Engine.Send(b.gameObject, kind + phase, kind == "OnTrigger" ? a : new Collision2D { collider = a, otherCollider = b });
+                        Engine.Send(a.gameObject, kind + phase, kind == "OnTrigger" ? b : new Collision2D { collider = b });
+                        Engine.Send(b.gameObject, kind + phase, kind == "OnTrigger" ? a : new Collision2D { collider = a });
                     }
                 }
             contacts = touching;

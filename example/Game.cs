@@ -164,7 +164,11 @@ namespace LanreVio.Example
             if (UnityEngine.Object.FindObjectsOfType<Gib>().Length > 0)
                 status.Append("gibs " + UnityEngine.Object.FindObjectsOfType<Gib>().Length + "\n");
             if (LanreVioCamera.CameraRef)
-                status.Append("camera " + (Vector2)Camera.main.transform.position + " size " + Format(Camera.main.orthographicSize) + "\n");
+            {
+                Color background = Camera.main.backgroundColor;
+                status.Append("camera " + (Vector2)Camera.main.transform.position + " size " + Format(Camera.main.orthographicSize)
+                    + " background " + Format(background.r) + " " + Format(background.g) + " " + Format(background.b) + "\n");
+            }
             if (MusicManager.Ref)
             {
                 AudioSource music = MusicManager.Ref.GetComponent<AudioSource>();

@@ -161,8 +161,9 @@ namespace LanreVio.Example
                     + Clip(enemy.transform.Find("sEnemy").GetComponent<Animator>()) + "\n");
             foreach (Breakable breakable in UnityEngine.Object.FindObjectsOfType<Breakable>())
                 status.Append("breakable " + breakable.name + (breakable.GetComponent<Collider2D>().enabled ? " whole" : " broken") + "\n");
-            if (UnityEngine.Object.FindObjectsOfType<Gib>().Length > 0)
-                status.Append("gibs " + UnityEngine.Object.FindObjectsOfType<Gib>().Length + "\n");
+            int gibs = UnityEngine.Object.FindObjectsOfType<Gib>().Length;
+            if (gibs > 0)
+                status.Append("gibs " + gibs + "\n");
             if (LanreVioCamera.CameraRef)
             {
                 Color background = Camera.main.backgroundColor;

@@ -158,14 +158,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
 
-        public bool activeSelf
-        {
-            get
-            {
-                return active;
-            }
-        }
-
         public bool activeInHierarchy
         {
             get

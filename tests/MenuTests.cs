@@ -129,6 +129,8 @@ namespace LanreVio.Tests
             AudioSource source = music.GetComponent<AudioSource>();
             Assert.Equal("mMainMenu", source.clip.name);
             Assert.True(source.isPlaying);
+            Run("scene 0");
+            Assert.Equal("mMainMenu", source.clip.name);
 
             Run("scene 1");
             Assert.Same(music, MusicManager.Ref);

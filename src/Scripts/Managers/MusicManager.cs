@@ -71,7 +71,7 @@ namespace LanreVio
                 if (!mute)
                     audioSource.Play();
             }
-            else if (audioSource.clip != levelMusic)
+            else if (level != 0 && audioSource.clip != levelMusic)
             {
                 audioSource.clip = levelMusic;
                 if (!mute)

@@ -373,7 +373,7 @@ namespace LanreVio
         /// <summary>
         /// Gets or sets dash through layer mask.
         /// </summary>
-        public LayerMask DashThrougMasK
+        public LayerMask DashThroughMask
         {
             get
             {

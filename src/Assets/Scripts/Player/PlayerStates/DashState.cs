@@ -61,7 +61,7 @@ namespace LanreVio.State
 
             RaycastHit2D[] wallRay = Physics2D.RaycastAll(CapsulePosition + (aimVector.normalized * 0.3f), aimVector.normalized, Owner.Distance, Owner.WallMask);
 
-            RaycastHit2D[] itemsAlong = Physics2D.BoxCastAll(Owner.transform.position, Owner.Size, Owner.Angle, aimVector, Owner.Distance, Owner.DashThrougMasK);
+            RaycastHit2D[] itemsAlong = Physics2D.BoxCastAll(Owner.transform.position, Owner.Size, Owner.Angle, aimVector, Owner.Distance, Owner.DashThroughMask);
 
             if (wallRay.Length == 0)
             {

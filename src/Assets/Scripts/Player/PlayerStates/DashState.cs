@@ -82,7 +82,7 @@ namespace LanreVio.State
                 }
                 else
                 {
-                    PlayerEndPos = (Vector2)Owner.transform.position + aimVector.normalized * Owner.Distance; ;
+                    PlayerEndPos = (Vector2)Owner.transform.position + aimVector.normalized * Owner.Distance;
                 }
             }
 

@@ -128,7 +128,7 @@ namespace LanreVio.State
                             if (Owner.GetControls == Controls.Tap)
                             {
                                 //Calculate Aim Vector 
-                                aimVector = (Vector2)Camera.main.ScreenToWorldPoint((Vector3)touchLast) - (Vector2)Owner.transform.position;
+                                aimVector = (Vector2)Camera.main.ScreenToWorldPoint(touchLast) - (Vector2)Owner.transform.position;
 
                                 if (isWithinConstraint(Owner.HitNormal, aimVector, out overShootAngle))
                                 {

@@ -103,9 +103,12 @@ namespace LanreVio.Tests
             Game.Frames(1);
             Assert.Equal(position.y + (velocity.y - 1f) * Time.deltaTime, body.transform.position.y, 3);
 
-            Run("click Pause Button", "wait 5");
+            Run("click Pause Button");
+            position = body.transform.position;
+            Run("wait 5");
             Assert.Equal(gibs.Length, Object.FindObjectsOfType<Gib>().Length);
             Assert.Equal(Vector2.zero, body.velocity);
+            Assert.Equal(position, (Vector2)body.transform.position);
 
             Run("click Resume", "wait 1");
             Assert.Equal(10f, body.drag);

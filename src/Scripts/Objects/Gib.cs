@@ -16,7 +16,7 @@ namespace LanreVio
 
         private void FixedUpdate()
         {
-            if (lifeTime > 1.0f)
+            if (lifeTime > 1.0f && !isPaused)
                 transform.Translate(Vector2.down * Time.deltaTime);
         }
 

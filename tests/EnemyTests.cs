@@ -21,8 +21,17 @@ namespace LanreVio.Tests
             Assert.True(patrol.transform.position.x > -2f);
 
             Flick(0, -260);
-            Flick(0, -260);
+            Run("press 540 960", "move 540 700", "release");
+            Vector3 position = patrol.transform.position;
+            for (int frame = 0; frame < 60 && patrol.StateMachine.CurrentState == patrol.Patrol; frame++)
+            {
+                position = patrol.transform.position;
+                Game.Frames(1);
+            }
+
+            // Stopped where it was when it saw the player.
             Assert.Same(patrol.Alert, patrol.StateMachine.CurrentState);
+            Assert.Equal(position, patrol.transform.position);
             Run("wait 0.5");
             Assert.InRange(Find<UnityEngine.UI.Image>("Alert Meter").fillAmount, 0.3f, 0.9f);
 

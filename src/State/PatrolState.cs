@@ -42,6 +42,7 @@ namespace LanreVio.State
             if (playerSpotted && Player.PlayerRef.StateMachine.CurrentState == Player.PlayerRef.Ready)
             {
                 Owner.StateMachine.ChangeState(Owner.Alert);
+                return;
             }
 
             if (isWaiting)

@@ -129,7 +129,8 @@ namespace LanreVio.Tests
             AudioSource source = music.GetComponent<AudioSource>();
             Assert.Equal("mMainMenu", source.clip.name);
             Assert.True(source.isPlaying);
-            Run("scene 0");
+            SceneManager.LoadScene(0);
+            Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
             Assert.Equal("mMainMenu", source.clip.name);
 
             Run("scene 1");

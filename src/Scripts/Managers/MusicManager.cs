@@ -57,7 +57,7 @@ namespace LanreVio
                 // Initial clip.
                 audioSource.clip = mainMenuMusic;
                 audioSource.volume = unPausedVolume;
-                if (!mute)
+                if (!mute && Ref == this)
                     audioSource.Play();
             }  
         }

@@ -41,8 +41,8 @@ namespace LanreVio.Tests
         {
             // A miss, then the kill: time and kill pars met, overall missed.
             Run("scene 1");
-            Flick(-260, 0);
-            Flick(153, -211);
+            Flick(-213, -149);
+            Flick(231, -120);
             int time = PlayerPrefs.GetInt("BestTime_1");
             Assert.Equal(6, PlayerPrefs.GetInt("Awards_1"));
             Assert.Equal(2, PlayerPrefs.GetInt("TotalAwards"));
@@ -95,7 +95,7 @@ namespace LanreVio.Tests
         public void PauseHoldsEverythingUntilResume()
         {
             Run("scene 1");
-            Flick(-260, 0);
+            Flick(-213, -149);
             Enemy guard = Find<Enemy>("Guard");
             AudioSource music = MusicManager.Ref.GetComponent<AudioSource>();
             Run("click Pause Button");
@@ -113,7 +113,7 @@ namespace LanreVio.Tests
             Assert.Equal(0.6f, music.volume);
 
             // The two seconds paused are not in the level's time.
-            Flick(153, -211);
+            Flick(231, -120);
             Assert.InRange(PlayerPrefs.GetInt("BestTime_1"), 1, 1000);
         }
 

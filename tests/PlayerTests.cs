@@ -15,14 +15,14 @@ namespace LanreVio.Tests
         {
             Run("scene 1", "press 540 960", "move 280 960");
             Assert.True(Player.AimLine.enabled);
-            AssertAt(1.5f, 0f, Player.AimLineEnd);
+            AssertAt(2f, 0f, Player.AimLineEnd);
 
             Run("release", "wait 0.05");
             Assert.Same(Player.Dash, Player.StateMachine.CurrentState);
 
             Run("wait 0.4");
             Assert.Same(Player.Ready, Player.StateMachine.CurrentState);
-            Assert.InRange(Player.transform.position.x, 1.3f, 1.5f);
+            Assert.InRange(Player.transform.position.x, 1.8f, 2f);
             Assert.Equal(Vector2.left, Player.HitNormal);
             Assert.Equal("aWallRight", Player.Animator.GetCurrentAnimatorClipInfo(0)[0].clip.name);
         }
